@@ -209,6 +209,7 @@ namespace UnityEngine {
 
 	public static class Input {
 		public static int touchCount;
+		public static bool simulateMouseWithTouches = true;
 		internal static Touch touch;
 
 		public static Touch GetTouch (int index) {
@@ -266,7 +267,7 @@ namespace UnityEngine {
 					b.Call ("Start");
 				}
 				RaycastHit hit;
-				if (kind == "click" && Physics.Raycast (Camera.main.ScreenPointToRay (point), out hit))
+				if ((kind == "click" || kind == "touch" && Input.simulateMouseWithTouches) && Physics.Raycast (Camera.main.ScreenPointToRay (point), out hit))
 					foreach (Component c in hit.transform.gameObject.components)
 						if (c is MonoBehaviour) (c as MonoBehaviour).Call ("OnMouseDown");
 				foreach (MonoBehaviour b in Behaviours ()) b.Call ("Update");

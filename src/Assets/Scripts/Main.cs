@@ -30,6 +30,7 @@ public class Main : MonoBehaviour {
 
 	void Awake () {
 
+		Input.simulateMouseWithTouches = false;
 		if (gameObject.GetComponent<AudioSource> () == null)
 			gameObject.AddComponent<AudioSource> ();
 
