@@ -16,6 +16,6 @@ public class Listener : MonoBehaviour {
 		if (string.IsNullOrEmpty (iName))
 			main.CardDown (x, y);
 		else
-			main.ButonDown (iName);
+			main.ButtonDown (iName);
 	}
 }

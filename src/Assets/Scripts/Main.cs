@@ -104,7 +104,7 @@ public class Main : MonoBehaviour {
 		GetComponent<AudioSource> ().PlayOneShot (click);
 	}
 
-	public void ButonDown (string iName) {
+	public void ButtonDown (string iName) {
 
 		switch (iName) {
 
