@@ -79,11 +79,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponent<T> () where T : Component {
-			return (T)GetComponent (typeof (T));
-		}
-
-		public Component GetComponent (Type type) {
-			return components.Find (type.IsInstanceOfType);
+			return (T)components.Find (c => c is T);
 		}
 
 		internal GameObject Copy (Transform parent, Vector3 shift) {

@@ -42,7 +42,7 @@ public class Main : MonoBehaviour {
 	void Start () {
 
 		goLoaded = Resources.Load ("Cards/Cards") as GameObject;
-		goCards = Instantiate (goLoaded as GameObject, Vector3.zero, Quaternion.identity) as GameObject;
+		goCards = Instantiate (goLoaded, Vector3.zero, Quaternion.identity) as GameObject;
 		goCards.name = "Cards";
 
 		Transform _tr = goCards.transform;
@@ -174,7 +174,7 @@ public class Main : MonoBehaviour {
 		Renderer iRenderer = go.GetComponent<Renderer> ();
 		if (iRenderer == null) return;
 
-		MeshFilter iMF = (MeshFilter)go.GetComponent (typeof(MeshFilter));
+		MeshFilter iMF = go.GetComponent<MeshFilter> ();
 		if (iMF == null) return;
 
 		Mesh iMesh = iMF.mesh;
