@@ -189,11 +189,10 @@ public class Main : MonoBehaviour {
 
 		for (int i = 0; i < iMesh.vertexCount; ++i) {
 			if (alpha) {
-				colors [i] = new Color (col.r, col.g, col.b, col.a);
+				colors [i] = col;
 
 			} else {
-				Color c = colors [i];
-				colors [i] = new Color (col.r, col.g, col.b, c.a);
+				colors [i] = new Color (col.r, col.g, col.b, colors [i].a);
 			}
 		}
 		iMesh.colors = colors;
